@@ -1,0 +1,70 @@
+using UnityEngine;
+
+public class Portal : MonoBehaviour
+{
+    public PortalType TypeOfPortal;
+    private float _tempSpeed;
+    private LevelController _levelController;
+
+    public float CurrentSpeed = 2f;
+    private bool done;
+    private int _bonus;
+
+    void Start()
+    {
+        _levelController = Camera.main.GetComponent<LevelController>();
+    }
+
+    void Update()
+    {
+        transform.Translate(-Vector3.forward * GetSpeed(), Space.World);
+    }
+
+    public float GetSpeed()
+    {
+        _tempSpeed = CurrentSpeed * Time.deltaTime;
+        // The multiplier is added once per frame and is not scaled by frame time, so that part of
+        // the speed depends on frame rate.
+        return _tempSpeed + GameController.GetInstance().SpeedMultiplier;
+    }
+
+    void OnTriggerEnter(Collider collision)
+    {
+        // done stops a second trigger from calling the transition again before the delayed Destroy
+        // runs.
+        if (done) return;
+
+        if (collision.collider.tag == "Player")
+        {
+            if (TypeOfPortal == PortalType.Entrance)
+            {
+                _levelController.BeginTransitionToAsteroidMode();
+                Destroy(gameObject, .01f);
+                done = true;
+            }
+            else if (TypeOfPortal == PortalType.Exit)
+            {
+                _levelController.BeginTransitionToEnemyMode(_bonus);
+                Destroy(gameObject, .01f);
+                done = true;
+            }
+        }
+    }
+
+    public enum PortalType
+    {
+        Entrance,
+        Exit
+    }
+
+    /// <summary>
+    /// range is both shown as the bonus text and passed on when the exit portal is entered.
+    /// </summary>
+    public void SetValue(int range)
+    {
+        var label = transform.Find("Label");
+        var uiLabel = label.GetComponent<UILabel>();
+        uiLabel.text = "X" + range + " Bonus";
+        _bonus = range;
+    }
+}

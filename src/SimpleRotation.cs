@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class SimpleRotation : MonoBehaviour
+{
+    public float RotationTime;
+    public Vector3 EulerRotationAmt;
+    Quaternion _quat;
+
+    // Use this for initialization
+    void Start()
+    {
+        _quat = Quaternion.Euler(EulerRotationAmt);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Reads the world rotation but writes the local one; the rotation eases toward _quat a
+        // little each frame.
+        transform.localRotation = Quaternion.Slerp(transform.rotation, _quat, Time.deltaTime);
+    }
+}
