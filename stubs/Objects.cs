@@ -242,6 +242,7 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         private readonly IEnumerator _routine;
         private object _waitFor;
+        private Coroutine _parent;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -257,10 +258,13 @@ namespace UnityEngine
             if (!_routine.MoveNext())
             {
                 done = true;
+                // The coroutine that waits on this one goes on in the same frame.
+                if (_parent != null) _parent.Step();
                 return;
             }
             var wait = _routine.Current as WaitForSeconds;
             _waitFor = wait != null ? Time.time + wait.seconds : _routine.Current;
+            if (_waitFor is Coroutine child) child._parent = this;
         }
     }
 

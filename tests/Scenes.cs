@@ -15,10 +15,12 @@ static class Scenes
         return ExampleScene.Build();
     }
 
-    /// <summary>A new scene flown through its intro.</summary>
+    /// <summary>A new scene flown through its intro, with the enemy plane away so that every
+    /// bullet is the player's.</summary>
     public static ExampleScene InPlay()
     {
         var scene = New();
+        scene.EnemyPlane.gameObject.SetActive(false);
         for (int i = 0; i < 1000 && scene.Level.CurrentStatus != LevelController.LevelStatuses.Play; i++) scene.Step();
         Assert.Equal(LevelController.LevelStatuses.Play, scene.Level.CurrentStatus);
         return scene;
