@@ -72,9 +72,9 @@ public class RandomLeftRight : MonoBehaviour
                         Quaternion.Euler(0, 0, 90 * (Mathf.Clamp(acceleration * 2, -1, 1) / 1)), Time.deltaTime / 0.1f);
 
         var EaseControlFromIntro = 1;
-            // This also subtracts the plane's own y and z each frame, not just an x step.
+            // The plane closes Speed times the gap to its centred target x each frame; y and z stay.
             transform.position -= new Vector3((transform.position.x +
-                (-(XControlPosition - MovementLimit * 0.5f))) * Speed * EaseControlFromIntro, transform.position.y, transform.position.z);
+                (-(XControlPosition - MovementLimit * 0.5f))) * Speed * EaseControlFromIntro, 0, 0);
 
     }
 
