@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's scene objects (Object, GameObject, Component, Transform,
 // MonoBehaviour, coroutines): only the members that the game's scripts, the example and the tests
-// call. Unity itself can't be had here; Host.cs does the host's part.
-using System;
+// call. Unity itself can't be had here; Host, in Runtime.cs, does the host's part.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
