@@ -100,6 +100,7 @@ public class PlayerControls : MonoBehaviour
     private PlayerAttributes _attributes;
     private bool _bounceDirection;
     private float _laserCooldownRemaining;
+    private bool _isBarrageRunning;
     public Transform Debris;
     public bool ShowedLowHealth;
 
@@ -651,7 +652,7 @@ public class PlayerControls : MonoBehaviour
 
     void CheckBarrageStatus()
     {
-        if (BarrageMeterCount >= BarrageMeterMax)
+        if (BarrageMeterCount >= BarrageMeterMax && !_isBarrageRunning)
         {
             if (!BarrageButton.isEnabled)
             {
@@ -780,6 +781,7 @@ public class PlayerControls : MonoBehaviour
     IEnumerator ShootBarrage()
     {
         BarrageCount = 0;
+        _isBarrageRunning = true;
 
         // Shake Camera
         Camera.main.GetComponent<CameraController>().Shake = (int)(100f * Random.value + 100);
@@ -804,6 +806,7 @@ public class PlayerControls : MonoBehaviour
             }
         }
         BarrageMeterCount = 0;
+        _isBarrageRunning = false;
     }
 
     IEnumerator WaitAndDelay(float waitTime)

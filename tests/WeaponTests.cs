@@ -118,6 +118,15 @@ public class WeaponTests
         Assert.Equal(8, volley.Length);
         Assert.All(volley, b => Assert.InRange(b.transform.position.y - player.transform.position.y, -0.5f, 0.5f));
 
+        // Fire held while the barrage runs, with no energy to shoot, still checks the full meter.
+        player.CurrentEnergyAmount = 0;
+        player.EnergyRechargePerSecond = 0;
+        Input.held.Add("Fire1");
+        scene.Run(1);
+        Input.held.Clear();
+        Assert.False(player.BarrageButton.isEnabled);
+        Assert.Equal(1, scene.Shown("Barrage Ready!"));
+
         scene.Run(13);
         Assert.Equal(fired + 50 * 8, Scenes.Bullets().Length);
         Assert.Equal(0, player.BarrageMeterCount);
