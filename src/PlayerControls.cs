@@ -294,9 +294,7 @@ public class PlayerControls : MonoBehaviour
         BulletSpeed = (int)(BulletSpeed + BulletSpeed * _attributes.Speed);
 
         Health = Health + Health * _attributes.Health;
-        // HealthMax applies the bonus a second time on the already boosted Health. With Health 500
-        // and bonus 0.2: Health becomes 600, HealthMax 720, and Health is then raised to 720.
-        HealthMax = Health + Health * _attributes.Health;
+        HealthMax = Health;
         Health = HealthMax;
 
         EnergyMax = EnergyMax + EnergyMax * _attributes.Energy;

@@ -25,8 +25,8 @@ public class ShipSetupTests
         // the registered bonus (0.1 more of each) is not added.
         Assert.Equal(0.055f, player.HorizontalSpeed, 4);
         Assert.Equal(11, player.BulletSpeed);
-        Assert.Equal(605f, player.HealthMax, 2);
-        Assert.Equal(605f, player.Health, 2);
+        Assert.Equal(550f, player.HealthMax, 2);
+        Assert.Equal(550f, player.Health, 2);
         Assert.Equal(1.2f, player.EnergyMax, 4);
         Assert.Equal(50f, player.BarrageMeterMax, 4);
     }
