@@ -23,9 +23,7 @@ public class Portal : MonoBehaviour
     public float GetSpeed()
     {
         _tempSpeed = CurrentSpeed * Time.deltaTime;
-        // The multiplier is added once per frame and is not scaled by frame time, so that part of
-        // the speed depends on frame rate.
-        return _tempSpeed + GameController.GetInstance().SpeedMultiplier;
+        return _tempSpeed + GameController.GetInstance().SpeedMultiplier * Time.deltaTime;
     }
 
     void OnTriggerEnter(Collider collision)
