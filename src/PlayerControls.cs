@@ -749,14 +749,14 @@ public class PlayerControls : MonoBehaviour
     }
 
     /// <summary>
-    /// Offset moves the bullet sideways in its own space after spawning; offset is added to the
-    /// spawn point in world space.
+    /// sideOffset moves the bullet sideways in its own space after spawning; spawnOffset is added
+    /// to the spawn point in world space.
     /// </summary>
-    private void Shoot(float Offset, Vector3 offset, Quaternion rotation, ObjectPool.PoolableObjectType laserBulletObject, float bulletSpeed)
+    private void Shoot(float sideOffset, Vector3 spawnOffset, Quaternion rotation, ObjectPool.PoolableObjectType bulletObject, float bulletSpeed)
     {
-        BulletObjectCopy = ObjectPool.instance.GetObjectForType(laserBulletObject,
-            transform.position + Vector3.forward * 0.5f + offset, rotation);
-        BulletObjectCopy.transform.Translate(Vector3.left * Offset);
+        BulletObjectCopy = ObjectPool.instance.GetObjectForType(bulletObject,
+            transform.position + Vector3.forward * 0.5f + spawnOffset, rotation);
+        BulletObjectCopy.transform.Translate(Vector3.left * sideOffset);
 
         if (MuzzleObject)
         {

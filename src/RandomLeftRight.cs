@@ -78,13 +78,13 @@ public class RandomLeftRight : MonoBehaviour
 
     }
 
-    private void Shoot(float Offset, Vector3 offset)
+    private void Shoot(float sideOffset, Vector3 spawnOffset)
     {
         if (BulletObject != ObjectPool.PoolableObjectType.NotDefined)
         {
             BulletObjectCopy = ObjectPool.instance.GetObjectForType(BulletObject,
-                transform.position + Vector3.forward * .5f + offset, transform.rotation);
-            BulletObjectCopy.transform.Translate(Vector3.left * Offset);
+                transform.position + Vector3.forward * .5f + spawnOffset, transform.rotation);
+            BulletObjectCopy.transform.Translate(Vector3.left * sideOffset);
 
             if (MuzzleObject)
             {
