@@ -86,7 +86,7 @@ public class PlayerControls : MonoBehaviour
     public Transform Ship_11Destroyed;
     public Transform Ship_15Destroyed;
 
-    private float _verticalSpeedMax;
+    private float _verticalSpeedBase;
     private ParticleSystem[] Engines;
 
     public UIButton TurboButton;
@@ -197,7 +197,7 @@ public class PlayerControls : MonoBehaviour
         _interface = Camera.main.GetComponent<GUInterface>();
         _levelController = Camera.main.GetComponent<LevelController>();
 
-        _verticalSpeedMax = VerticleSpeed;
+        _verticalSpeedBase = VerticleSpeed;
 
         Engines = new ParticleSystem[6];
         var psystems = transform.GetComponentsInChildren<ParticleSystem>();
@@ -598,10 +598,10 @@ public class PlayerControls : MonoBehaviour
                 debrisScene.Rotate(Vector3.up, 180, Space.Self);
                 debrisScene.rigidbody.AddForceAtPosition(new Vector3(0, 300, -300), transform.position);
                 Destroy(debrisScene.gameObject, 3f);
-                var debrisScene2 = (Transform)Instantiate(PlaneGib, transform.position + new Vector3(0, 0, 0), transform.rotation);
-                debrisScene2.Rotate(Vector3.up, 0, Space.Self);
-                debrisScene2.rigidbody.AddForceAtPosition(new Vector3(20, 20, 30), transform.position + new Vector3(5, 0, 0));
-                Destroy(debrisScene2.gameObject, 3f);
+                var shipGib = (Transform)Instantiate(PlaneGib, transform.position + new Vector3(0, 0, 0), transform.rotation);
+                shipGib.Rotate(Vector3.up, 0, Space.Self);
+                shipGib.rigidbody.AddForceAtPosition(new Vector3(20, 20, 30), transform.position + new Vector3(5, 0, 0));
+                Destroy(shipGib.gameObject, 3f);
 
                 Instantiate(ExplosionObject,
                        transform.position + new Vector3(0, 0, 0), transform.rotation);
@@ -670,7 +670,7 @@ public class PlayerControls : MonoBehaviour
     void ApplyTurbo()
     {
         // Turbo speed is always three times the speed saved at Start, not the current speed.
-        float vertialSpeedTemp = _verticalSpeedMax * 3;
+        float turboSpeed = _verticalSpeedBase * 3;
 
         if (_turboTimeRemaining > 0)
         {
@@ -680,11 +680,11 @@ public class PlayerControls : MonoBehaviour
             }
 
             _turboTimeRemaining -= Time.deltaTime;
-            VerticleSpeed = vertialSpeedTemp;
+            VerticleSpeed = turboSpeed;
 
-            if (VerticleSpeed > vertialSpeedTemp)
+            if (VerticleSpeed > turboSpeed)
             {
-                VerticleSpeed = vertialSpeedTemp;
+                VerticleSpeed = turboSpeed;
             }
 
             if (EngineSize < EngineSizeMax)
@@ -736,13 +736,13 @@ public class PlayerControls : MonoBehaviour
 
             // After turbo, speed drops by three times the base speed per second until it gets back
             // to base.
-            if (VerticleSpeed > _verticalSpeedMax)
+            if (VerticleSpeed > _verticalSpeedBase)
             {
-                VerticleSpeed -= vertialSpeedTemp * Time.deltaTime;
+                VerticleSpeed -= turboSpeed * Time.deltaTime;
             }
             else
             {
-                VerticleSpeed = _verticalSpeedMax;
+                VerticleSpeed = _verticalSpeedBase;
             }
 
         }
