@@ -412,7 +412,7 @@ public class PlayerControls : MonoBehaviour
                     // Banks up to 90 degrees; tilt of 0.5 or more hits the clamp and gives the
                     // full bank.
                     transform.rotation = Quaternion.Slerp(transform.rotation,
-                        Quaternion.Euler(0, 0, 90 * (Mathf.Clamp(-Input.acceleration.x * 2, -1, 1) / 1)), Time.deltaTime / 0.1f);
+                        Quaternion.Euler(0, 0, 90 * Mathf.Clamp(-Input.acceleration.x * 2, -1, 1)), Time.deltaTime / 0.1f);
 
                 }
                 else // Other platforms

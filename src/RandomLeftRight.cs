@@ -69,7 +69,7 @@ public class RandomLeftRight : MonoBehaviour
         }
 
         transform.rotation = Quaternion.Slerp(transform.rotation,
-                        Quaternion.Euler(0, 0, 90 * (Mathf.Clamp(acceleration * 2, -1, 1) / 1)), Time.deltaTime / 0.1f);
+                        Quaternion.Euler(0, 0, 90 * Mathf.Clamp(acceleration * 2, -1, 1)), Time.deltaTime / 0.1f);
 
         var EaseControlFromIntro = 1;
             // The plane closes Speed times the gap to its centred target x each frame; y and z stay.
