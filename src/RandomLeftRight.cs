@@ -47,8 +47,7 @@ public class RandomLeftRight : MonoBehaviour
 
         // The sign is flipped, so an acceleration of -1 moves the plane toward a larger
         // XControlPosition.
-        var x = -(acceleration * (60 * Time.deltaTime));
-        XControlPosition += x;
+        XControlPosition -= acceleration * (60 * Time.deltaTime);
 
         if (XControlPosition > MovementLimit)
         {
@@ -71,10 +70,9 @@ public class RandomLeftRight : MonoBehaviour
         transform.rotation = Quaternion.Slerp(transform.rotation,
                         Quaternion.Euler(0, 0, 90 * Mathf.Clamp(acceleration * 2, -1, 1)), Time.deltaTime / 0.1f);
 
-        var EaseControlFromIntro = 1;
-            // The plane closes Speed times the gap to its centred target x each frame; y and z stay.
-            transform.position -= new Vector3((transform.position.x +
-                (-(XControlPosition - MovementLimit * 0.5f))) * Speed * EaseControlFromIntro, 0, 0);
+        // The plane closes Speed times the gap to its centred target x each frame; y and z stay.
+        transform.position -= new Vector3((transform.position.x -
+            (XControlPosition - MovementLimit * 0.5f)) * Speed, 0, 0);
 
     }
 
