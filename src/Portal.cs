@@ -3,7 +3,6 @@ using UnityEngine;
 public class Portal : MonoBehaviour
 {
     public PortalType TypeOfPortal;
-    private float _tempSpeed;
     private LevelController _levelController;
 
     public float CurrentSpeed = 2f;
@@ -22,17 +21,16 @@ public class Portal : MonoBehaviour
 
     public float GetSpeed()
     {
-        _tempSpeed = CurrentSpeed * Time.deltaTime;
-        return _tempSpeed + GameController.GetInstance().SpeedMultiplier * Time.deltaTime;
+        return CurrentSpeed * Time.deltaTime + GameController.GetInstance().SpeedMultiplier * Time.deltaTime;
     }
 
-    void OnTriggerEnter(Collider collision)
+    void OnTriggerEnter(Collider other)
     {
         // done stops a second trigger from calling the transition again before the delayed Destroy
         // runs.
         if (done) return;
 
-        if (collision.collider.tag == "Player")
+        if (other.collider.tag == "Player")
         {
             if (TypeOfPortal == PortalType.Entrance)
             {
@@ -56,13 +54,13 @@ public class Portal : MonoBehaviour
     }
 
     /// <summary>
-    /// range is both shown as the bonus text and passed on when the exit portal is entered.
+    /// bonus is both shown as the bonus text and passed on when the exit portal is entered.
     /// </summary>
-    public void SetValue(int range)
+    public void SetValue(int bonus)
     {
         var label = transform.Find("Label");
         var uiLabel = label.GetComponent<UILabel>();
-        uiLabel.text = "X" + range + " Bonus";
-        _bonus = range;
+        uiLabel.text = "X" + bonus + " Bonus";
+        _bonus = bonus;
     }
 }
