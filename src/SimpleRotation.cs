@@ -4,19 +4,19 @@ public class SimpleRotation : MonoBehaviour
 {
     public float RotationTime;
     public Vector3 EulerRotationAmt;
-    Quaternion _quat;
+    Quaternion _targetRotation;
 
     // Use this for initialization
     void Start()
     {
-        _quat = Quaternion.Euler(EulerRotationAmt);
+        _targetRotation = Quaternion.Euler(EulerRotationAmt);
     }
 
     // Update is called once per frame
     void Update()
     {
-        // Reads the world rotation but writes the local one; the rotation eases toward _quat a
-        // little each frame.
-        transform.localRotation = Quaternion.Slerp(transform.rotation, _quat, Time.deltaTime);
+        // Reads the world rotation but writes the local one; the rotation eases toward
+        // _targetRotation a little each frame.
+        transform.localRotation = Quaternion.Slerp(transform.rotation, _targetRotation, Time.deltaTime);
     }
 }
