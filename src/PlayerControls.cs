@@ -690,7 +690,7 @@ public class PlayerControls : MonoBehaviour
             if (EngineSize < EngineSizeMax)
             {
                 EngineSize += 5f * Time.deltaTime;
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < Engines.Length; i++)
                 {
                     Engines[i].startSize = EngineSize;
                 }
@@ -721,14 +721,14 @@ public class PlayerControls : MonoBehaviour
             if (EngineSize > EngineSizeOriginal)
             {
                 EngineSize -= 5f * Time.deltaTime;
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < Engines.Length; i++)
                 {
                     Engines[i].startSize = EngineSize;
                 }
             }
             else
             {
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < Engines.Length; i++)
                 {
                     Engines[i].startSize = EngineSizeOriginal;
                 }
