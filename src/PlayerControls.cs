@@ -295,7 +295,6 @@ public class PlayerControls : MonoBehaviour
 
         Health = Health + Health * _attributes.Health;
         HealthMax = Health;
-        Health = HealthMax;
 
         EnergyMax = EnergyMax + EnergyMax * _attributes.Energy;
         CurrentEnergyAmount = EnergyMax;
